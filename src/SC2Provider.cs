@@ -24,7 +24,7 @@ namespace SC2
              {
                  Thread.Sleep(SC2PluginSettings.CardWaitInterval);
 
-                 if (SC2PluginSettings.CardIterationCount < iterationCount++)
+                 if (SC2PluginSettings.CardIterationCount <= ++iterationCount)
                  {
                      iterationCount = 0;
                      throw new ApplicationException("Card not detected");

@@ -87,15 +87,15 @@ namespace SC2
             for(int i = 0 ; i < 8; i++) {
                 switch(nextRandom(random, 1 , 4)) {
                     case 1 :
-                        pin+= Convert.ToChar(nextRandom(random, Convert.ToChar("0"), Convert.ToChar("9"))).ToString();
+                        pin+= Convert.ToChar(nextRandom(random, Convert.ToChar("0"), Convert.ToChar("9") + 1)).ToString();
                         break;
 
                     case 2 :
-                        pin += Convert.ToChar(nextRandom(random, Convert.ToChar("a"), Convert.ToChar("z"))).ToString();
+                        pin += Convert.ToChar(nextRandom(random, Convert.ToChar("a"), Convert.ToChar("z") + 1)).ToString();
                         break;
 
                     case 3 :
-                        pin += Convert.ToChar(nextRandom(random, Convert.ToChar("A"), Convert.ToChar("Z"))).ToString();
+                        pin += Convert.ToChar(nextRandom(random, Convert.ToChar("A"), Convert.ToChar("Z") + 1)).ToString();
                         break;
 
 

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
 using Plugins.Common;
@@ -43,6 +44,22 @@ namespace SC2.Tests
         public void PrepareWithNoCardThrows() {
             ApplicationException ex = Assert.Throws<ApplicationException>(() => prepare(null));
             Assert.Equal("Card not detected", ex.Message);
+        }
+
+        [Fact]
+        public void PrepareWithNoCardPollsTheConfiguredCountOfTimes() {
+            int count = SC2PluginSettings.CardIterationCount, interval = SC2PluginSettings.CardWaitInterval;
+            SC2PluginSettings.CardIterationCount = 3;
+            SC2PluginSettings.CardWaitInterval = 200;
+            Stopwatch watch = Stopwatch.StartNew();
+            try {
+                Assert.Throws<ApplicationException>(() => provider.Prepare(Common.Helpers.SerializeToString(structure)));
+            }
+            finally {
+                SC2PluginSettings.CardIterationCount = count;
+                SC2PluginSettings.CardWaitInterval = interval;
+            }
+            Assert.InRange(watch.ElapsedMilliseconds, 600, 799);
         }
 
         [Fact]

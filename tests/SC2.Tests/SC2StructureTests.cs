@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using Xunit;
 
 namespace SC2.Tests
@@ -14,6 +16,10 @@ namespace SC2.Tests
             Assert.Equal("9876", structure.SignPin);
             Assert.Matches("^[0-9a-zA-Z]{8}$", structure.UserPinAdmin);
             Assert.Matches("^[0-9a-zA-Z]{8}$", structure.SignPinAdmin);
+
+            MethodInfo generatePin = typeof(SC2Structure).GetMethod("generatePin", BindingFlags.NonPublic | BindingFlags.Instance);
+            string pins = string.Concat(Enumerable.Range(0, 2000).Select(i => generatePin.Invoke(structure, null)));
+            Assert.Equal(62, pins.Distinct().Count());
         }
 
         [Fact]
