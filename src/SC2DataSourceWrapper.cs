@@ -21,7 +21,7 @@ namespace SC2
 
         public bool UpdateSource(DataGridViewRow row, DefinitionCommon.CardState state, DefinitionCommon.CardOperationStatus status, IPluginData smartCardDataStructure, string message, Exception ex) {
             bool result = false;
-            OleDbConnection con = (OleDbConnection)new OleDbConnection(SC2PluginSettings.ConnectionString);
+            OleDbConnection con = new OleDbConnection(SC2PluginSettings.ConnectionString);
             OleDbCommand cmd = null;
             string query = string.Empty;
             try {

@@ -36,7 +36,6 @@ namespace SC2
         }
 
         public void Encode(PrintRowEventArgs args) {
-            StringBuilder SerialNumber = new StringBuilder();
             if ((ret = SC2Helper.CreatePKCS15_Structure(SC2PluginSettings.ReaderName,
                             new StringBuilder(structure.UserPinAdmin),
                             structure.UserPinAdmin.Length,
