@@ -87,15 +87,15 @@ namespace SC2
             for(int i = 0 ; i < 8; i++) {
                 switch(nextRandom(random, 1 , 4)) {
                     case 1 :
-                        pin+= Convert.ToChar(nextRandom(random, Convert.ToChar("0"), Convert.ToChar("9") + 1)).ToString();
+                        pin+= Convert.ToChar(nextRandom(random, '0', '9' + 1)).ToString();
                         break;
 
                     case 2 :
-                        pin += Convert.ToChar(nextRandom(random, Convert.ToChar("a"), Convert.ToChar("z") + 1)).ToString();
+                        pin += Convert.ToChar(nextRandom(random, 'a', 'z' + 1)).ToString();
                         break;
 
                     case 3 :
-                        pin += Convert.ToChar(nextRandom(random, Convert.ToChar("A"), Convert.ToChar("Z") + 1)).ToString();
+                        pin += Convert.ToChar(nextRandom(random, 'A', 'Z' + 1)).ToString();
                         break;
 
 
