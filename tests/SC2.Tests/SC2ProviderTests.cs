@@ -41,24 +41,20 @@ namespace SC2.Tests
         }
 
         [Fact]
-        public void PrepareWithNoCardThrows() {
-            ApplicationException ex = Assert.Throws<ApplicationException>(() => prepare(null));
-            Assert.Equal("Card not detected", ex.Message);
-        }
-
-        [Fact]
-        public void PrepareWithNoCardPollsTheConfiguredCountOfTimes() {
+        public void PrepareWithNoCardPollsTheConfiguredCountOfTimesThenThrows() {
             int count = SC2PluginSettings.CardIterationCount, interval = SC2PluginSettings.CardWaitInterval;
             SC2PluginSettings.CardIterationCount = 3;
             SC2PluginSettings.CardWaitInterval = 200;
             Stopwatch watch = Stopwatch.StartNew();
+            ApplicationException ex;
             try {
-                Assert.Throws<ApplicationException>(() => provider.Prepare(Common.Helpers.SerializeToString(structure)));
+                ex = Assert.Throws<ApplicationException>(() => provider.Prepare(Common.Helpers.SerializeToString(structure)));
             }
             finally {
                 SC2PluginSettings.CardIterationCount = count;
                 SC2PluginSettings.CardWaitInterval = interval;
             }
+            Assert.Equal("Card not detected", ex.Message);
             Assert.InRange(watch.ElapsedMilliseconds, 600, 799);
         }
 
